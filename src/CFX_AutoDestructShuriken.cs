@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+
+	public bool OnlyDeactivate;
+
+	void OnEnable()
+	{
+		StartCoroutine("CheckIfAlive");
+	}
+
+	IEnumerator CheckIfAlive()
+	{
+		ParticleSystem ps = this.GetComponent<ParticleSystem>();
+
+		while (ps != null)
+		{
+			// Polls every half second. IsAlive(true) also counts child particle systems before the
+			// object is deactivated or destroyed.
+			yield return new WaitForSeconds(0.5f);
+			if (!ps.IsAlive(true))
+			{
+				if (OnlyDeactivate)
+				{
+					this.gameObject.SetActive(false);
+				}
+				else
+					GameObject.Destroy(this.gameObject);
+				break;
+			}
+		}
+	}
+}
