@@ -40,8 +40,8 @@ public class Database : MonoBehaviour
             return true;
         }
 
-        // A tie also counts as new, so an equal score is written again and shown as a record.
-        if (GetRecord() <= points)
+        // Only a score that beats the record is new; a tie is not.
+        if (GetRecord() < points)
         {
             return true;
         }

@@ -23,6 +23,11 @@ public class EnvironmentController : MonoBehaviour {
         StartCoroutine(fadeToFunction(value, time, obj));
     }
 
+    public void FadeTo(float value, float time, Image obj)
+    {
+        StartCoroutine(fadeToFunction(value, time, obj));
+    }
+
     IEnumerator fadeToFunction(float value, float time, SpriteRenderer obj)
     {
         float alpha = obj.color.a;

@@ -39,8 +39,15 @@ public class GradientEditor : MonoBehaviour
         alphas_[3] = new GradientAlphaKey();
         alphas_[0].time = 0;
         alphas_[0].alpha = alpha;
-        alphas_[3].time = alpha;
+        alphas_[3].time = 1;
         alphas_[3].alpha = 0;
+    }
+
+    // FADE is driven by FadeLine; the other two modes are applied each frame.
+    void Update()
+    {
+        if (mode == GRADIENT_EDITOR_MODE.FECHAR_LINHA) ModoFecharLinha();
+        else if (mode == GRADIENT_EDITOR_MODE.COMPLETAR_LINHA) ModoCompletarLinha();
     }
 
     public void SetT(float a)
@@ -127,7 +134,6 @@ public class GradientEditor : MonoBehaviour
             ModoFade(Mathf.Lerp(initialValue, finalValue, t)); //aplica a mudança aonde eu quero
             yield return null;
         }
-        // Always ends at full opacity, whatever finalValue is.
-        ModoFade(1);
+        ModoFade(finalValue);
     }
 }

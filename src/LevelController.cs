@@ -138,6 +138,7 @@ public class LevelController : MonoBehaviour
     {
         Cursor.visible = true;
         gameUI.SetActive(false);
+        gameOverUI.SetActive(false);
         state = GAME_STATE.MENU;
 
         StartCoroutine(SmoothLerp(cam.transform, cameraPointMenu, 2f));

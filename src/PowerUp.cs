@@ -41,7 +41,7 @@ public class PowerUp : MonoBehaviour {
         } else if (c.gameObject.tag == "planet") {
             sound.PowerUpActive();
             if (type == TYPE.MORE_SHIELD) {
-                StartCoroutine(shield.EarnSizePowerUp(moreShieldAmount));
+                shield.StartCoroutine(shield.EarnSizePowerUp(moreShieldAmount));
             } else if (type == TYPE.SHOCK_WAVE) {
                 planet.InstantiateShockwave();
             } else if (type == TYPE.REGENERATE_LIFE) {

@@ -148,7 +148,7 @@ public class SpawnObstacules : MonoBehaviour
         float a = Random.Range(0f, r);
         int an = Random.Range(0, 360);
         Vector2 s = new Vector2(Mathf.Cos(Mathf.Deg2Rad * an), Mathf.Sin(Mathf.Deg2Rad * an));
-        s = (s + center) * a;
+        s = s * a + center;
 
         return s;
     }

@@ -124,6 +124,7 @@ public class UnityAdsScript : MonoBehaviour {
 
     public IEnumerator StartContinueCountDown(float time) {
         Image continueBack = continueButton.GetComponent<Image>();
+        continueButton.interactable = true;
 
         for(float i = 0; i <= 1; i+= Time.deltaTime / time) {
             continueBack.fillAmount = Mathf.Lerp(1, 0, i);

@@ -40,6 +40,18 @@ public abstract class World
         return UnityEngine.Object.Instantiate(prefab, from, Quaternion.identity, level.spawn.transform).GetComponent<Meteor>();
     }
 
+    // A power-up prefab sent at the planet as SpawnObstacules does.
+    protected static PowerUp Send(PowerUp.TYPE type, Vector2 from)
+    {
+        GameObject prefab = level.spawn.powerUps[(int)type];
+        PowerUp p = prefab.GetComponent<PowerUp>();
+        p.impulseForce = -from.normalized * 8;
+        p.planet = level.planet;
+        p.sound = level.spawn.sound;
+        p.shield = level.shield;
+        return UnityEngine.Object.Instantiate(prefab, from, Quaternion.identity, level.spawn.transform).GetComponent<PowerUp>();
+    }
+
     // The planet down to its last life, then a meteor into it from below, away from the shield.
     protected static void Lose()
     {
