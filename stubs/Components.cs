@@ -53,8 +53,6 @@ namespace UnityEngine
 
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        // Host side: reads a point back.
-        public Vector3 GetPosition(int index) => positions[index];
         public Gradient colorGradient { get => gradient; set => gradient = new Gradient { alphaKeys = value.alphaKeys }; }
 
         internal override Component Copy()

@@ -119,7 +119,8 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         bool on = true;
-        internal bool started, awake;
+        // Start has run; OnEnable has run since the behaviour last went live.
+        internal bool started, enabledSeen;
         public bool enabled
         {
             get => on;
@@ -129,7 +130,7 @@ namespace UnityEngine
         internal override Component Copy()
         {
             var b = (Behaviour)base.Copy();
-            b.started = b.awake = false;
+            b.started = b.enabledSeen = false;
             return b;
         }
     }
@@ -225,7 +226,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
             {
                 if (!b.live) continue;
-                if (!b.awake) { b.awake = true; Call(b, "OnEnable"); }
+                if (!b.enabledSeen) { b.enabledSeen = true; Call(b, "OnEnable"); }
                 if (!b.started) { b.started = true; Call(b, "Start"); }
                 if (b.live) Call(b, "Update");
             }
@@ -288,7 +289,7 @@ namespace UnityEngine
         // coroutines end.
         internal static void Sleep()
         {
-            foreach (Behaviour b in objects.SelectMany(g => g.components.OfType<Behaviour>())) b.awake &= b.live;
+            foreach (Behaviour b in objects.SelectMany(g => g.components.OfType<Behaviour>())) b.enabledSeen &= b.live;
             routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
         }
     }

@@ -73,6 +73,7 @@ public class GameTests : World
         PlayerLoop.Run(3);
         Assert.Equal(0.15f, level.shield.size, 3);
         Assert.Equal((int)(0.15f * 51), level.shield.GetComponent<EdgeCollider2D>().points.Length);
+        Assert.Equal((int)(0.15f * 51), level.shield.line.positionCount);
         Assert.True(Game.Command("aim 1080 960"));
         Assert.Equal(270, t.eulerAngles.z, 1);
     }
@@ -108,6 +109,8 @@ public class GameTests : World
         Throw(new Vector2(0, -5), new Vector2(0, 0));
         PlayerLoop.Run(1);
         Assert.Equal(4, level.planet.life);
+        level.planet.ReceveDemage(1);
+        Assert.Same(level.planet.lifesSprites[1], level.planet.planetSprite.sprite);
         Assert.Contains("[sound] meteor hits the planet", output.ToString());
         Throw(new Vector2(-3, -3), new Vector2(0, -3));
         Throw(new Vector2(3, -3), new Vector2(0, -3));
@@ -194,6 +197,8 @@ public class GameTests : World
         Game.Command("continue");
         Assert.Equal(LevelController.GAME_STATE.PLAYING, level.state);
         Assert.DoesNotContain("[ad] rewardedVideo", output.ToString());
+        Game.Command("page");
+        Assert.Contains("[open] https://play.google.com/store/apps/developer?id=", output.ToString());
 
         PlayerLoop.Reset();
         OpenGame();
