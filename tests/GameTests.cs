@@ -83,14 +83,25 @@ public class GameTests : World
     {
         OpenGame();
         Game.Command("play");
-        while (level.spawn.transform.childCount == 0) PlayerLoop.Frame(1f / 60);
-        Transform meteor = level.spawn.transform.GetChild(0);
-        Assert.Equal(7, meteor.position.magnitude, 3);
-        PlayerLoop.Frame(1f / 60);
-        Vector2 v = meteor.GetComponent<Rigidbody2D>().velocity, p = meteor.position;
-        Assert.True(Mathf.Abs(p.x * v.y - p.y * v.x) / v.magnitude <= level.spawn.randRadius + 0.01f);
+        // The first of its kind on the frame it appears, then its course a frame later: within
+        // this far of the planet's centre.
+        float Course<T>()
+        {
+            Transform t = null;
+            for (int i = 0; t == null && i < 25 * 60; i++)
+            {
+                PlayerLoop.Frame(1f / 60);
+                t = Enumerable.Range(0, level.spawn.transform.childCount).Select(level.spawn.transform.GetChild).FirstOrDefault(c => c.GetComponent<T>() != null);
+            }
+            Assert.Equal(7, t.position.magnitude, 3);
+            PlayerLoop.Frame(1f / 60);
+            Vector2 v = t.GetComponent<Rigidbody2D>().velocity, p = t.position;
+            return Mathf.Abs(p.x * v.y - p.y * v.x) / v.magnitude;
+        }
+        Assert.True(Course<Meteor>() <= level.spawn.randRadius + 0.01f);
         PlayerLoop.Run(2);
         Assert.True(level.spawn.spawnRate > 1.1f);
+        Assert.True(Course<PowerUp>() < 0.01f);
         Game.Command("menu");
         Assert.Equal(0, level.spawn.transform.childCount);
         Game.Command("play");
