@@ -253,6 +253,7 @@ namespace UnityEngine
             Monetization.Monetization.initialized = false;
             Advertisements.Advertisement.Banner.isLoaded = Advertisements.Advertisement.Banner.showing = false;
             Physics2D.ignored.Clear();
+            Physics2D.touching.Clear();
         }
 
         internal static void Clear()

@@ -48,7 +48,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         internal static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
-        static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         public static void IgnoreCollision(Collider2D a, Collider2D b)
         {
@@ -62,11 +62,12 @@ namespace UnityEngine
             foreach (Rigidbody2D b in live.SelectMany(g => g.components.OfType<Rigidbody2D>()))
                 b.transform.position += (Vector3)(b.velocity * dt);
             List<Collider2D> cols = live.SelectMany(g => g.components.OfType<Collider2D>()).ToList();
+            bool[] body = cols.Select(c => c.GetComponent<Rigidbody2D>() != null).ToArray();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider2D a = cols[i], b = cols[j];
-                    if (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null || ignored.Contains((a, b))) continue;
+                    if (!body[i] && !body[j] || ignored.Contains((a, b))) continue;
                     Vector2? p = a is CircleCollider2D ca ? Touch(ca, b) : b is CircleCollider2D cb ? Touch(cb, a) : null;
                     if (p == null) touching.Remove((a, b));
                     else if (touching.Add((a, b)) && !PlayerLoop.pending.Contains(a.gameObject) && !PlayerLoop.pending.Contains(b.gameObject))
