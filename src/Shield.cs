@@ -154,7 +154,9 @@ public class Shield : MonoBehaviour {
     }
 
     public IEnumerator EarnSizePowerUp(float n) {
+        float before = size;
         EarnSize(n);
+        n = size - before;
     
         for(float i = extraSizeTime; i >= 0; i -= 1) {
             extraSizeTimeTxt.text = "" + i;

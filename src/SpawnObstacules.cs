@@ -80,7 +80,7 @@ public class SpawnObstacules : MonoBehaviour
         while(true) {
             if (canSpawn) {
                 float time = minTime + Random.Range(0, maxTime - minTime);
-                time -= spawnRate;
+                time = Mathf.Max(minTime, time - spawnRate);
                 yield return new WaitForSeconds(time);
                 SpawnPowerUp();
             } else {

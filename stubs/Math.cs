@@ -105,6 +105,7 @@ namespace UnityEngine
         public static float Cos(float f) => MathF.Cos(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
         public static float Abs(float f) => MathF.Abs(f);
+        public static float Max(float a, float b) => MathF.Max(a, b);
         public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }

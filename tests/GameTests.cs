@@ -83,6 +83,13 @@ public class GameTests : World
     {
         OpenGame();
         Game.Command("play");
+        // Minutes into a game the meteor rate passes minTime; power-ups still come minTime apart.
+        level.spawn.spawnRate = 20;
+        PlayerLoop.Run(1);
+        Assert.True(Enumerable.Range(0, level.spawn.transform.childCount).Count(i => level.spawn.transform.GetChild(i).GetComponent<PowerUp>() != null) < 2);
+        Game.Command("menu");
+        PlayerLoop.Run(level.spawn.minTime);
+        Game.Command("play");
         // The first of its kind on the frame it appears, then its course a frame later: within
         // this far of the planet's centre.
         float Course<T>()
