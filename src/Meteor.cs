@@ -33,7 +33,7 @@ public class Meteor : MonoBehaviour {
             Vector2 colObj = new Vector2(c.transform.position.x, c.transform.position.y);
             Vector3 d = colPoint - colObj;
 
-            GameObject particlesGO = Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
+            Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
             sound.MeteorColision();
             level.DestroiedMeteor(damage * 2);
 
@@ -45,7 +45,7 @@ public class Meteor : MonoBehaviour {
             Vector2 colObj = new Vector2(c.transform.position.x, c.transform.position.y);
             Vector3 d = colPoint - colObj;
 
-            GameObject particlesGO = Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
+            Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
             sound.MeteorColisionEarth();
             Destroy(gameObject);
         } else if (c.gameObject.tag == "wall") {
@@ -55,7 +55,7 @@ public class Meteor : MonoBehaviour {
             Vector2 colObj = new Vector2(c.transform.position.x, c.transform.position.y);
             Vector3 d = colPoint - colObj;
 
-            GameObject particlesGO = Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
+            Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
             level.DestroiedMeteor(damage * 2);
             Destroy(gameObject);
             sound.MeteorColision();
@@ -64,7 +64,7 @@ public class Meteor : MonoBehaviour {
             Vector2 colObj = new Vector2(c.transform.position.x, c.transform.position.y);
             Vector3 d = colPoint - colObj;
 
-            GameObject particlesGO = Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
+            Instantiate(destructionParticles, transform.position, Quaternion.FromToRotation(new Vector3(1, 0), -d.normalized));
             sound.MeteorColision();
             level.DestroiedMeteor(damage);
             Destroy(gameObject);       

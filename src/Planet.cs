@@ -35,7 +35,7 @@ public class Planet : MonoBehaviour
         if(life <= 0) {
             sound.PlanetExplosion();
             level.GameOver();
-            GameObject particles = Instantiate(destructionParticles, transform.position, Quaternion.identity);
+            Instantiate(destructionParticles, transform.position, Quaternion.identity);
             gameObject.SetActive(false);
         }
 

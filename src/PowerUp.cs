@@ -18,14 +18,12 @@ public class PowerUp : MonoBehaviour {
 
     public SoundController sound;
 
-    Vector2 a;
     float initalSize;
     void Start() {
         r = GetComponent<Rigidbody2D>();
         r.AddForce(impulseForce, ForceMode2D.Impulse);
 
         col = GetComponent<CircleCollider2D>();
-        a = impulseForce;
         initalSize = transform.localScale.x;
     }
 

@@ -73,8 +73,7 @@ public class UnityAdsScript : MonoBehaviour {
             yield return null;
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(rewardedVideoId) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent(rewardedVideoId) as ShowAdPlacementContent;
 
         if (ad != null) {
             ad.Show(AdFinished);
@@ -99,8 +98,7 @@ public class UnityAdsScript : MonoBehaviour {
             yield return new WaitForSeconds(0.25f);
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(videoID) as ShowAdPlacementContent;
+        ShowAdPlacementContent ad = Monetization.GetPlacementContent(videoID) as ShowAdPlacementContent;
 
         if (ad != null) {
             ad.Show();
