@@ -219,16 +219,16 @@ public class LevelController : MonoBehaviour
 
     IEnumerator SmoothLerpCamera(float target, float finalValue, float time)
     {
-        float initialPos = cam.orthographicSize;
+        float initialSize = cam.orthographicSize;
 
         for (float t = 0f; t <= 1f; t += Time.deltaTime / time)
         {
             float t2 = t * t * t * (t * (6f * t - 15f) + 10f);
-            cam.orthographicSize = Mathf.Lerp(initialPos, finalValue, t2);
+            cam.orthographicSize = Mathf.Lerp(initialSize, finalValue, t2);
             yield return null;
         }
 
-        cam.orthographicSize = Mathf.Lerp(initialPos, finalValue, 1f);
+        cam.orthographicSize = Mathf.Lerp(initialSize, finalValue, 1f);
     }
 
     /// <summary>

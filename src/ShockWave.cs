@@ -23,15 +23,15 @@ public class ShockWave : MonoBehaviour
         sound.ShockWave();
     }
 
-    bool a = false;
+    bool fading = false;
     // Update is called once per frame
     void Update()
     {
         shiled.radius += velocity * Time.deltaTime;
         t += Time.deltaTime;
-        if(!a && t >= lifeTime - 1) {
+        if(!fading && t >= lifeTime - 1) {
             StartCoroutine(g.FadeLine(1, 0, 1));
-            a = true;
+            fading = true;
         }
 
         if(t >= lifeTime) {
