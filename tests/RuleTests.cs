@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MendTests : World
+public class RuleTests : World
 {
     static (GradientEditor, LineRenderer) Line(GradientEditor.GRADIENT_EDITOR_MODE mode, float alpha = 1)
     {
