@@ -86,13 +86,16 @@ public static class Game
         Shield s = level.shield;
         Planet p = level.planet;
         Button b = level.continueButton;
-        var flying = Enumerable.Range(0, level.spawn.transform.childCount).Select(i => level.spawn.transform.GetChild(i)).ToList();
+        List<Transform> flying = Flying();
         return $"{head} {level.state} | points {level.pointsTxt.text} | life {p.life}/{p.maxLife}{(p.gameObject.activeSelf ? "" : " destroyed")}"
             + $" | shield {s.size:F2} at {s.transform.eulerAngles.z:F0} deg | meteors {flying.Count(t => t.GetComponent<Meteor>() != null)}"
             + $" power-ups {flying.Count(t => t.GetComponent<PowerUp>() != null)} | record \"{level.data.recordTextMenu.text}\" \"{level.data.recordTextGame.text}\""
             + $" | game over: {(level.gameOverUI.activeSelf ? level.gameOverPoints.text : "hidden")}{(level.newRecordTxt.activeInHierarchy ? ", new record" : "")}"
             + $" | continue: {(!b.gameObject.activeInHierarchy ? "hidden" : b.interactable ? "interactable" : "shown")}";
     }
+
+    // What the spawner has in flight.
+    public static List<Transform> Flying() => Enumerable.Range(0, level.spawn.transform.childCount).Select(level.spawn.transform.GetChild).ToList();
 
     static void Title() => menu = Make("Menu").AddComponent<MainMenu>();
 

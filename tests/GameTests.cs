@@ -83,12 +83,10 @@ public class GameTests : World
     {
         OpenGame();
         Game.Command("play");
-        // What the spawner has in flight.
-        System.Collections.Generic.IEnumerable<Transform> Flying() => Enumerable.Range(0, level.spawn.transform.childCount).Select(level.spawn.transform.GetChild);
         // Minutes into a game the meteor rate passes minTime; power-ups still come minTime apart.
         level.spawn.spawnRate = 20;
         PlayerLoop.Run(1);
-        Assert.True(Flying().Count(c => c.GetComponent<PowerUp>() != null) < 2);
+        Assert.True(Game.Flying().Count(c => c.GetComponent<PowerUp>() != null) < 2);
         Game.Command("menu");
         PlayerLoop.Run(level.spawn.minTime);
         Game.Command("play");
@@ -100,7 +98,7 @@ public class GameTests : World
             for (int i = 0; t == null && i < 25 * 60; i++)
             {
                 PlayerLoop.Frame(1f / 60);
-                t = Flying().FirstOrDefault(c => c.GetComponent<T>() != null);
+                t = Game.Flying().FirstOrDefault(c => c.GetComponent<T>() != null);
             }
             Assert.Equal(7, t.position.magnitude, 3);
             PlayerLoop.Frame(1f / 60);
